@@ -82,7 +82,7 @@ public class Timer : MonoBehaviour
                 // as 5–30 s change nothing.
                 if (t > 0 && t < 5)
                 {
-                    GameObject.Find("SpawnPoint").GetComponent<EndlessWave>().waves[0].count = 7;
+                    GameObject.Find("SpawnPoint").GetComponent<SpawnPoint>().waves[0].count = 7;
                 }
                 else if (t > 30 && t < 35)
                 {
@@ -90,14 +90,14 @@ public class Timer : MonoBehaviour
                 }
                 else if (t > 40 && t < 45)
                 {
-                    GameObject.Find("SpawnPoint").GetComponent<EndlessWave>().waves[0].count = 10;
+                    GameObject.Find("SpawnPoint").GetComponent<SpawnPoint>().waves[0].count = 10;
                     activable[1].SetActive(true);
                 }
 
                 else if (t > 60 && t < 65)
                 {
-                    activable[0].GetComponent<EndlessWave>().waves[0].count = 8;
-                    GameObject.Find("SpawnPoint").GetComponent<EndlessWave>().waves[0].count = 3;
+                    activable[0].GetComponent<SpawnPoint>().waves[0].count = 8;
+                    GameObject.Find("SpawnPoint").GetComponent<SpawnPoint>().waves[0].count = 3;
                 }
 
                 // Once play resumes, this clears the game-over timer animation set during a pause
