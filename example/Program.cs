@@ -25,7 +25,7 @@ public static class Program
 
     static void Show(string seen) => Console.WriteLine(seen);
 
-    static GameObject Make(string name, Vector3 position, params Type[] components)
+    public static GameObject Make(string name, Vector3 position, params Type[] components)
     {
         var made = new GameObject(name, components);
         made.transform.position = position;

@@ -4,6 +4,7 @@ using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 // The scripts share static flags, the scene and the clock, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,13 +32,6 @@ public abstract class GameTest
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     protected int Heard(string clip) => seen.ToString().Split('\n').Count(l => l.StartsWith($"[sound] {clip} "));
-
-    protected static GameObject Make(string name, Vector3 position, params Type[] components)
-    {
-        var made = new GameObject(name, components);
-        made.transform.position = position;
-        return made;
-    }
 
     protected static void Near(Vector3 expected, Vector3 actual, float within = 1e-3f) =>
         Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");

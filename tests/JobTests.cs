@@ -6,6 +6,7 @@ using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Program;
 
 /// <summary>One test for each job in JOBS.md, in the scenes the example builds.</summary>
 public class JobTests : GameTest

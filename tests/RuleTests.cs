@@ -4,6 +4,7 @@ using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 /// <summary>The rules and branches that the jobs rest on.</summary>
 public class RuleTests : GameTest

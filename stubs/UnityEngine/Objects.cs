@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            Engine.Components<T>().FirstOrDefault();
 
         public override string ToString() => name;
     }

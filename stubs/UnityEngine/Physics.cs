@@ -43,16 +43,16 @@ namespace UnityEngine
         internal static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// <summary>Moves the rigidbodies, then calls OnTriggerEnter on both sides of each new overlap.</summary>
-        internal static void Step(List<GameObject> active)
+        internal static void Step()
         {
-            foreach (Rigidbody body in active.SelectMany(o => o.components).OfType<Rigidbody>())
+            foreach (Rigidbody body in Engine.Components<Rigidbody>())
             {
                 if (body.useGravity) body.force += gravity;
                 body.velocity += body.force * Time.deltaTime;
                 body.position += body.velocity * Time.deltaTime;
                 body.force = Vector3.zero;
             }
-            List<Collider> colliders = active.SelectMany(o => o.components).OfType<Collider>().ToList();
+            List<Collider> colliders = Engine.Components<Collider>();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -72,7 +72,7 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
             hit = new RaycastHit { distance = float.MaxValue };
-            foreach (Collider c in Engine.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Collider>())
+            foreach (Collider c in Engine.Components<Collider>())
             {
                 Vector3 toCentre = c.transform.position - ray.origin;
                 float along = Vector3.Dot(toCentre, ray.direction);
