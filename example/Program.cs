@@ -160,34 +160,35 @@ public static class Program
                 Tap(creatures[0]);
                 Show("Tapped a creature: " + (creatures[0].GetComponent<Animator>().GetBool("Death") ? "killed" : "missed"));
             }
-            if (Math.Round(timer.t) == 3) Drag();
-            if (Math.Round(timer.t) == 4) Pinch();
             if (Math.Round(timer.t) == 2) Show($"Crate falling toward the planet, now at {GameObject.Find("Crate").transform.position}");
+            if (Math.Round(timer.t) == 3)
+            {
+                for (int i = 0; i < 10; i++) Drag(3, 0);
+                Show($"Dragged: camera at {Camera.main.transform.position}");
+            }
+            if (Math.Round(timer.t) == 4)
+            {
+                for (int i = 0; i <= 10; i++) Pinch(i == 0 ? TouchPhase.Began : TouchPhase.Moved, 100 + 100 * i);
+                Show($"Pinched: camera at {Camera.main.transform.position}");
+            }
             if (Math.Round(timer.t) == 21) Pause();
         }
         Show($"Game over: {timer.timerText.text}, {timer.highScoreText.text}, buttons out: {timer.buttons.GetComponent<Animator>().GetBool("ButtonsOut")}");
     }
 
-    static void Drag()
+    /// <summary>One frame with one finger moved by this many pixels.</summary>
+    public static void Drag(float x, float y)
     {
-        for (int i = 0; i < 10; i++)
-        {
-            Input.touches = new[] { new Touch { deltaPosition = new Vector2(3, 0), phase = TouchPhase.Moved } };
-            Engine.Frame();
-        }
-        Show($"Dragged: camera at {Camera.main.transform.position}");
+        Input.touches = new[] { new Touch { deltaPosition = new Vector2(x, y), phase = TouchPhase.Moved } };
+        Engine.Frame();
     }
 
-    static void Pinch()
+    /// <summary>One frame with two fingers this many pixels apart.</summary>
+    public static void Pinch(TouchPhase phase, float apart)
     {
-        for (int i = 0; i <= 10; i++)
-        {
-            TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
-            Input.touches = new[] { new Touch { position = new Vector2(600 - 50 * i, 360), phase = phase },
-                                    new Touch { position = new Vector2(700 + 50 * i, 360), phase = phase } };
-            Engine.Frame();
-        }
-        Show($"Pinched: camera at {Camera.main.transform.position}");
+        Input.touches = new[] { new Touch { position = new Vector2(600, 360), phase = phase },
+                                new Touch { position = new Vector2(600 + apart, 360), phase = phase } };
+        Engine.Frame();
     }
 
     /// <summary>As the pause button would: sets Enemies.pause for a second, then clears it.</summary>

@@ -40,19 +40,6 @@ public abstract class GameTest
     protected static float Turned(Vector3 from, Vector3 to) =>
         (float)(Math.Atan2(from.z * to.x - from.x * to.z, from.x * to.x + from.z * to.z) * Mathf.Rad2Deg);
 
-    protected static void Drag(float x, float y)
-    {
-        Input.touches = new[] { new Touch { deltaPosition = new Vector2(x, y), phase = TouchPhase.Moved } };
-        Engine.Frame();
-    }
-
-    protected static void Pinch(TouchPhase phase, float apart)
-    {
-        Input.touches = new[] { new Touch { position = new Vector2(600, 360), phase = phase },
-                                new Touch { position = new Vector2(600 + apart, 360), phase = phase } };
-        Engine.Frame();
-    }
-
     /// <summary>A camera that rotCamera turns about a sphere, after its first frame.</summary>
     protected static GameObject OrbitCamera()
     {
