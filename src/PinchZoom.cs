@@ -33,9 +33,9 @@ public class PinchZoom : MonoBehaviour
             // next frame.
             if (cameraDistance >= 20 && cameraDistance <= 45)
             {
-                if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Began)
+                if (Input.touchCount == 2 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began))
                 {
-                    // The baseline finger distance is taken when the first touch begins.
+                    // The baseline finger distance is taken when either touch begins.
                     previusDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
 
                 }

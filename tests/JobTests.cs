@@ -258,6 +258,12 @@ public class JobTests : GameTest
         Engine.Frame();
         Assert.Equal(camera.position.x, camera.GetComponent<rotCamera>().lastXposition);
         Assert.Equal(camera.position.z, camera.GetComponent<rotCamera>().lastZposition);
+        // A second finger that lands after the first gives the baseline for the next move.
+        Input.touches = new[] { new Touch { position = new Vector2(600, 360), phase = TouchPhase.Stationary },
+                                new Touch { position = new Vector2(900, 360), phase = TouchPhase.Began } };
+        Engine.Frame();
+        Pinch(TouchPhase.Moved, 360);
+        Assert.Equal(45f - 2.4f, camera.position.magnitude, 3);
     }
 
     [Fact]

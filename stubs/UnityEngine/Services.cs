@@ -9,7 +9,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
