@@ -177,13 +177,13 @@ public class Timer : MonoBehaviour
     }
 
     /// <summary>
-    /// The cloud payload is the best time as text in the current culture's float format.
-    /// LoadSaveString parses it with the same culture.
+    /// The cloud payload is the best time as text in the invariant float format, so that a device
+    /// with another decimal separator reads the same value. LoadSaveString parses it the same way.
     /// </summary>
     string GetSaveString()
     {
         string save = string.Empty;
-        save += highScore.ToString();
+        save += highScore.ToString(System.Globalization.CultureInfo.InvariantCulture);
         return save;
     }
 
@@ -191,7 +191,7 @@ public class Timer : MonoBehaviour
     {
         // The cloud value overwrites the local best. A non-numeric payload makes float.Parse throw
         // a FormatException.
-        PlayerPrefs.SetFloat(Application.loadedLevelName, float.Parse(save));
+        PlayerPrefs.SetFloat(Application.loadedLevelName, float.Parse(save, System.Globalization.CultureInfo.InvariantCulture));
 
     }
 

@@ -172,7 +172,7 @@ public class JobTests : GameTest
         var platform = (PlayGamesPlatform)Social.Active;
         Assert.Equal((long)(timer.t * 1000), platform.scores["LEADERBOARD_ID"]);
         var save = platform.SavedGame.saves["FingersvsZomibes"];
-        Assert.Equal(PlayerPrefs.GetFloat("Level").ToString(), Encoding.ASCII.GetString(save.Data));
+        Assert.Equal(PlayerPrefs.GetFloat("Level").ToString(System.Globalization.CultureInfo.InvariantCulture), Encoding.ASCII.GetString(save.Data));
         Assert.StartsWith("Saved at ", save.Description);
     }
 
