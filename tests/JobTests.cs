@@ -8,11 +8,11 @@ using UnityEngine.UI;
 using Xunit;
 using static Program;
 
-/// <summary>One test for each job in JOBS.md, in the scenes the example builds.</summary>
+/// <summary>One test for each job the scripts set out to do, in the scenes the example builds.</summary>
 public class JobTests : GameTest
 {
     [Fact]
-    public void J1_MenuCamera()
+    public void MenuCamera()
     {
         Program.MenuScene();
         Engine.Frame();
@@ -27,7 +27,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_SignIn()
+    public void SignIn()
     {
         Program.MenuScene();
         Engine.Frame();
@@ -37,7 +37,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_LeaderboardButton()
+    public void LeaderboardButton()
     {
         Program.MenuScene();
         Engine.Frame();
@@ -46,7 +46,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_CreatureWalkAndCabin()
+    public void CreatureWalkAndCabin()
     {
         (float speed, float nearest) = WalkToTheCabin<Enemies>();
         Assert.Equal(3f, speed);
@@ -55,7 +55,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_SecondCreature()
+    public void SecondCreature()
     {
         (float speed, float nearest) = WalkToTheCabin<Enemy2>();
         Assert.Equal(2f, speed);
@@ -64,7 +64,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_TutorialCreature()
+    public void TutorialCreature()
     {
         Program.TutorialScene();
         Enemies.pause = true;
@@ -76,7 +76,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_Waves()
+    public void Waves()
     {
         Program.LevelScene();
         var spawned = new List<float>();
@@ -103,7 +103,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_TapToKill()
+    public void TapToKill()
     {
         Program.LevelScene();
         while (GameObject.FindGameObjectWithTag("Enemy") == null) Engine.Frame();
@@ -118,7 +118,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_SurvivalTimeAndBestTime()
+    public void SurvivalTimeAndBestTime()
     {
         Program.LevelScene();
         Engine.Frame();
@@ -140,7 +140,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_WaveSchedule()
+    public void WaveSchedule()
     {
         Program.LevelScene();
         Timer timer = Program.canvas.GetComponent<Timer>();
@@ -162,7 +162,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_ScoreReportAndCloudSave()
+    public void ScoreReportAndCloudSave()
     {
         Program.MenuScene();
         Engine.Frame();
@@ -177,7 +177,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_CloudLoad()
+    public void CloudLoad()
     {
         Program.MenuScene();
         Engine.Frame();
@@ -191,7 +191,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_GameOver()
+    public void GameOver()
     {
         Program.LevelScene();
         Frames(10);
@@ -206,7 +206,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_Pause()
+    public void Pause()
     {
         GameObject walker = LevelWithWalker<Enemies>();
         Find<SpawnPoint>("SpawnPoint").timeBetweenWaves = 5;
@@ -234,7 +234,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_DragToOrbit()
+    public void DragToOrbit()
     {
         GameObject camera = OrbitCamera();
         Vector3 before = camera.transform.position;
@@ -246,7 +246,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_PinchZoom()
+    public void PinchZoom()
     {
         Program.LevelScene();
         Engine.Frame();
@@ -267,7 +267,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_DragToSpin()
+    public void DragToSpin()
     {
         Engine.NewScene("Spin");
         GameObject cube = Make("Cube", new Vector3(1, 2, 3), typeof(rotObj));
@@ -280,7 +280,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_PlanetGravity()
+    public void PlanetGravity()
     {
         Program.LevelScene();
         GameObject body = Make("Body", new Vector3(10, 0, 0), typeof(GravityBody));
@@ -294,7 +294,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_TutorialDialogue()
+    public void TutorialDialogue()
     {
         Program.TutorialScene();
         Engine.Frame();
