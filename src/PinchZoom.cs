@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PinchZoom : MonoBehaviour
 {
-    float previusDistance;
+    float previousDistance;
     float cameraDistance;
     float maxDistance = 45f;
     float minDistance = 20f;
@@ -31,12 +31,12 @@ public class PinchZoom : MonoBehaviour
             // Pinching works only between 20 and 45 units. Outside that range the camera is pushed
             // back onto the nearest limit along the same direction, and pinching resumes on the
             // next frame.
-            if (cameraDistance >= 20 && cameraDistance <= 45)
+            if (cameraDistance >= minDistance && cameraDistance <= maxDistance)
             {
                 if (Input.touchCount == 2 && (Input.GetTouch(0).phase == TouchPhase.Began || Input.GetTouch(1).phase == TouchPhase.Began))
                 {
                     // The baseline finger distance is taken when either touch begins.
-                    previusDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+                    previousDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
 
                 }
                 else if (Input.touchCount == 2 && (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved))
@@ -47,21 +47,21 @@ public class PinchZoom : MonoBehaviour
                     // Fingers moving apart give a negative diff, which moves the camera forward.
                     // For example, 200 px to 260 px at 0.02 s gives (200-260)*1*0.02 = -1.2, so
                     // Camera.main moves 1.2 units forward.
-                    float distanceDiff = (previusDistance - distance) * zoomSpeed * Time.deltaTime;
+                    float distanceDiff = (previousDistance - distance) * zoomSpeed * Time.deltaTime;
 
                     Camera.main.transform.Translate(0, 0, -distanceDiff);
-                    Camera.main.transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-                    previusDistance = distance;
+                    Camera.main.transform.position = transform.position;
+                    previousDistance = distance;
                 }
 
 
             }
-            else if (cameraDistance < 20)
+            else if (cameraDistance < minDistance)
             {
                 transform.position = (transform.position - GameObject.Find("Sphere").transform.position).normalized * minDistance + GameObject.Find("Sphere").transform.position;
 
             }
-            else if (cameraDistance > 45f)
+            else if (cameraDistance > maxDistance)
             {
                 transform.position = (transform.position - GameObject.Find("Sphere").transform.position).normalized * maxDistance + GameObject.Find("Sphere").transform.position;
 
