@@ -12,7 +12,7 @@ public class Enemies : MonoBehaviour {
     //Game object
     private WayPoints myWayPoints;
     private Transform target;
-    private int WavepointIndex;
+    private int wayPointIndex;
     public float speed = 10.0f;
     public static bool pause;
     //Paths obj
@@ -29,8 +29,8 @@ public class Enemies : MonoBehaviour {
 
         // The integer Random.Range excludes its upper bound, so the index is always inside paths.
         // At least one object must be tagged "path".
-        int catPath = Random.Range(0, paths.Length);
-        myWayPoints = paths[catPath].GetComponent<WayPoints>();
+        int pathIndex = Random.Range(0, paths.Length);
+        myWayPoints = paths[pathIndex].GetComponent<WayPoints>();
         target = myWayPoints.wayPoints[0];
 
 
@@ -68,7 +68,7 @@ public class Enemies : MonoBehaviour {
                 // Within 3 units the next waypoint becomes the target. The last waypoint stays the
                 // target.
                 if (Vector3.Distance(gameObject.transform.position, target.position) <= 3f) {
-                    if (WavepointIndex < myWayPoints.wayPoints.Length - 1) {
+                    if (wayPointIndex < myWayPoints.wayPoints.Length - 1) {
                         GetNextWayPoint();
                     }
                 }
@@ -92,7 +92,7 @@ public class Enemies : MonoBehaviour {
     }
 
     void GetNextWayPoint() {
-        WavepointIndex++;
-        target = myWayPoints.wayPoints[WavepointIndex];
+        wayPointIndex++;
+        target = myWayPoints.wayPoints[wayPointIndex];
     }
 }

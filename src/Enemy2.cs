@@ -12,7 +12,7 @@ public class Enemy2 : MonoBehaviour
     //Game object
     private WayPoints myWayPoints;
     private Transform target;
-    private int WavepointIndex;
+    private int wayPointIndex;
     public float speed = 10.0f;
     //Paths obj
     private GameObject[] paths;
@@ -26,8 +26,8 @@ public class Enemy2 : MonoBehaviour
         paths = GameObject.FindGameObjectsWithTag("path");
 
         // Each spawn picks a random path, so at least one object must be tagged "path".
-        int catPath = Random.Range(0, paths.Length);
-        myWayPoints = paths[catPath].GetComponent<WayPoints>();
+        int pathIndex = Random.Range(0, paths.Length);
+        myWayPoints = paths[pathIndex].GetComponent<WayPoints>();
         target = myWayPoints.wayPoints[0];
 
 
@@ -65,7 +65,7 @@ public class Enemy2 : MonoBehaviour
                 // Advances within a 3-unit radius. The last waypoint stays the target.
                 if (Vector3.Distance(gameObject.transform.position, target.position) <= 3f)
                 {
-                    if (WavepointIndex < myWayPoints.wayPoints.Length - 1)
+                    if (wayPointIndex < myWayPoints.wayPoints.Length - 1)
                     {
                         GetNextWayPoint();
                     }
@@ -95,8 +95,8 @@ public class Enemy2 : MonoBehaviour
 
     void GetNextWayPoint()
     {
-        WavepointIndex++;
-        target = myWayPoints.wayPoints[WavepointIndex];
+        wayPointIndex++;
+        target = myWayPoints.wayPoints[wayPointIndex];
 
     }
 }

@@ -7,7 +7,7 @@ public class TutorialEnemy : MonoBehaviour
     public static bool gameOver = false;
     private WayPoints myWayPoints;
     private Transform target;
-    private int WavepointIndex;
+    private int wayPointIndex;
     public static bool pause;
     private GameObject[] paths;
 
@@ -44,7 +44,7 @@ public class TutorialEnemy : MonoBehaviour
                 {
                     // On the last waypoint the index stops advancing, so the enemy keeps walking
                     // toward it and the array is never read past its end.
-                    if (WavepointIndex < myWayPoints.wayPoints.Length - 1)
+                    if (wayPointIndex < myWayPoints.wayPoints.Length - 1)
                         GetNextWayPoint();
                 }
 
@@ -62,7 +62,7 @@ public class TutorialEnemy : MonoBehaviour
     }
     void GetNextWayPoint()
     {
-        WavepointIndex++;
-        target = myWayPoints.wayPoints[WavepointIndex];
+        wayPointIndex++;
+        target = myWayPoints.wayPoints[wayPointIndex];
     }
 }
