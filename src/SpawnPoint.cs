@@ -90,7 +90,7 @@ public class SpawnPoint : MonoBehaviour
                     {
                         return;
                     }
-                    if (!EnemyIsAlvie())
+                    if (!EnemyIsAlive())
                     {
                         WaveCompleted();
                         Debug.Log("Wave Completed");
@@ -128,7 +128,7 @@ public class SpawnPoint : MonoBehaviour
     /// Searches at most once per second to limit tag lookups. Between searches it reports enemies
     /// alive, so a cleared wave is noticed up to 1 s late.
     /// </summary>
-    bool EnemyIsAlvie()
+    bool EnemyIsAlive()
     {
         searchCountDown -= Time.deltaTime;
         if (searchCountDown <= 0f)
