@@ -168,7 +168,7 @@ public class Timer : MonoBehaviour
         {
             // The score is sent as milliseconds in a long, so 61.24 s reports 61240. It reports t,
             // not the rounded highScore.
-            Social.ReportScore((long)(t * 1000), "LEADERBOARD_ID", (bool sucess) =>
+            Social.ReportScore((long)(t * 1000), "LEADERBOARD_ID", (bool success) =>
             {
                 Debug.Log("SCORE REPORTED!");
             });
@@ -182,9 +182,7 @@ public class Timer : MonoBehaviour
     /// </summary>
     string GetSaveString()
     {
-        string save = string.Empty;
-        save += highScore.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        return save;
+        return highScore.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     void LoadSaveString(string save)
